@@ -10,6 +10,9 @@ public class Player_Manager : MonoBehaviour
     private bool canMove;
     public GameObject bone;
     public GameObject Player;
+    public GameObject batcave;
+    public GameObject tombstone;
+    private Build_Tile buildTile;
     public bool canAttack;
     private GameObject boneClone;
     [SerializeField] private float attackRate = 2f;
@@ -52,6 +55,18 @@ public class Player_Manager : MonoBehaviour
       {
         nextAttack = Time.time + attackRate;
         StartCoroutine(ThrowAttack());
+      }
+
+      if (buildTile != null && buildTile.CanBuild)
+      {
+        if (Input.GetKeyDown(KeyCode.B))
+        {
+          Instantiate(batcave, buildTile.transform.position, Quaternion.identity);
+        }
+        else if (Input.GetKeyDown(KeyCode.T))
+        {
+          Instantiate(tombstone, buildTile.transform.position, Quaternion.identity);
+        }
       }
 
        if (_playerHealth <= 0 && isDead == false)
@@ -110,6 +125,18 @@ public class Player_Manager : MonoBehaviour
         else if(other.name == "Enemy_Raider(Clone)"){
           PlayerLoseHealth(30);
           _UI_Manager.PlayerHealthUpdate(-30);
+        }
+    }
+
+    void OnTriggerStay2D(Collider2D other) {
+        if(other.GetComponent<Build_Tile>() != null){
+          buildTile = other.GetComponent<Build_Tile>();
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D other) {
+        if(other.GetComponent<Build_Tile>() == buildTile){
+          buildTile = null;
         }
     }
 
