@@ -12,7 +12,7 @@ namespace UnityEngine
         public static List<GameObject> objects = new List<GameObject>();
         public static Action[] scenes;
         public static string[] layers = new string[32];
-        public static long frame;
+        internal static long frame;
         internal static int pendingScene = -1;
         internal static List<GameObject> doomed = new List<GameObject>();
         static List<(MonoBehaviour owner, IEnumerator routine, double wake)> routines = new List<(MonoBehaviour, IEnumerator, double)>();
@@ -76,7 +76,7 @@ namespace UnityEngine
             routines.Add((owner, routine, wake));
         }
 
-        public static void Send(GameObject g, string message, object argument)
+        internal static void Send(GameObject g, string message, object argument)
         {
             foreach (var b in g.components.OfType<MonoBehaviour>().ToList()) Call(b, message, argument);
         }
