@@ -64,17 +64,12 @@ public static class Program
         box.isTrigger = trigger;
     }
 
-    static SpriteRenderer Sprite(GameObject g, string sprite)
-    {
-        var r = g.AddComponent<SpriteRenderer>();
-        r.sprite = new Sprite { name = sprite };
-        return r;
-    }
+    static void Sprite(GameObject g, string sprite) => g.AddComponent<SpriteRenderer>().sprite = new Sprite { name = sprite };
 
     // A moving thing: sprite, animator, body and a square box.
-    static GameObject Body(string name, float x, float y, int layer, float size, bool trigger, bool inScene = true)
+    static GameObject Body(string name, int layer, float size, bool trigger, bool inScene = true)
     {
-        var g = Make(name, x, y, layer, inScene);
+        var g = Make(name, 0, 0, layer, inScene);
         Sprite(g, name);
         g.AddComponent<Animator>();
         g.AddComponent<Rigidbody2D>();
@@ -87,7 +82,7 @@ public static class Program
 
     static GameObject Enemy<T>(string name) where T : Component, new()
     {
-        var enemy = Body(name, 0, 0, 9, 0.4f, false, false);
+        var enemy = Body(name, 9, 0.4f, false, false);
         Set(enemy.AddComponent<T>(), "colorToTurnTo", new Color(0.6f, 0.6f, 1));
         return enemy;
     }
@@ -134,11 +129,11 @@ public static class Program
         Set(ui, "healthText", health);
         Set(ui, "gameOverImage", image);
 
-        var player = Body("Player", 0, 0, 8, 0.3f, true);
+        var player = Body("Player", 8, 0.3f, true);
         player.tag = "Player";
         var playerManager = player.AddComponent<Player_Manager>();
         playerManager.Player = player;
-        playerManager.bone = Body("Bone_Thrown", 0, 0, 10, 0.2f, true, false);
+        playerManager.bone = Body("Bone_Thrown", 10, 0.2f, true, false);
         playerManager.bone.AddComponent<Bone_Thrown>();
         Set(Make("Game_Manager", 0, 0).AddComponent<GameManager>(), "playerManager", playerManager);
 
@@ -148,12 +143,12 @@ public static class Program
         var batcave = Defense("Defense_Batcave", out var batStart, out var batEnd);
         Sprite(batcave, "Batcave");
         var cave = batcave.AddComponent<Defense_Batcave>();
-        (cave.sightStart, cave.sightEnd, cave.bat) = (batStart, batEnd, Body("Defense_Bat", 0, 0, 10, 0.5f, true, false));
+        (cave.sightStart, cave.sightEnd, cave.bat) = (batStart, batEnd, Body("Defense_Bat", 10, 0.5f, true, false));
         cave.bat.AddComponent<Defense_Bat>();
         var tombstone = Defense("Defense_Tombstone", out var ghostStart, out var ghostEnd);
         tombstone.AddComponent<SpriteRenderer>();
         var tomb = tombstone.AddComponent<Defense_Tombstone>();
-        (tomb.sightStart, tomb.sightEnd, tomb.ghost) = (ghostStart, ghostEnd, Body("Defense_Ghost", 0, 0, 10, 0.5f, true, false));
+        (tomb.sightStart, tomb.sightEnd, tomb.ghost) = (ghostStart, ghostEnd, Body("Defense_Ghost", 10, 0.5f, true, false));
         tomb.ghost.AddComponent<Defense_Ghost>();
         Set(tomb, "spriteArray", new[] { new Sprite { name = "Tombstone_1" }, new Sprite { name = "Tombstone_2" }, new Sprite { name = "Tombstone_3" } });
         (playerManager.batcave, playerManager.tombstone) = (batcave, tombstone);
