@@ -208,21 +208,6 @@ public class Player_Manager : MonoBehaviour
             return newHashArray;
         }
 
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
-        public override bool Equals(object other)
-        {
-            return base.Equals(other);
-        }
-
-        public override string ToString()
-        {
-            return base.ToString();
-        }
-
         public IEnumerator ThrowAttack()
         {
           attacking = true;
