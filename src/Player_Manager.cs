@@ -22,7 +22,7 @@ public class Player_Manager : MonoBehaviour
     private Rigidbody2D playerRigidbody;
     private UI_Manager _UI_Manager;
     public bool isDead;
-    private Animator Animator;
+    private Animator animator;
     private SpriteRenderer spriteRenderer;
 
     public bool IsDead
@@ -37,7 +37,7 @@ public class Player_Manager : MonoBehaviour
       _gameManager = GameObject.Find("Game_Manager").GetComponent<GameManager>();
       _UI_Manager = GameObject.Find("UI_Manager").GetComponent<UI_Manager>();
       playerRigidbody = GetComponent<Rigidbody2D>();
-      Animator = GetComponent<Animator>();
+      animator = GetComponent<Animator>();
       spriteRenderer = GetComponent<SpriteRenderer>();
     }
     void Start()
@@ -153,7 +153,7 @@ public class Player_Manager : MonoBehaviour
       isDead = true;
       PlayerStopMove();
       StopAttack();
-      Animator.Play("Player_Death");
+      animator.Play("Player_Death");
       _gameManager.GameOver();
     }
     private int lastDirection;
@@ -177,7 +177,7 @@ public class Player_Manager : MonoBehaviour
                   lastDirection = DirectionToIndex(direction, 8);
               }
 
-              Animator.Play(directionArray[lastDirection]);
+              animator.Play(directionArray[lastDirection]);
           }
       }
       public static int DirectionToIndex(Vector2 dir, int sliceCount)
@@ -211,7 +211,7 @@ public class Player_Manager : MonoBehaviour
         public IEnumerator ThrowAttack()
         {
           attacking = true;
-          Animator.Play("Player_Throwing");
+          animator.Play("Player_Throwing");
 
           yield return new WaitForSeconds(.3f);
 
